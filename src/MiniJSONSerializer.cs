@@ -1,0 +1,51 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using System.Reflection;
+using System.Linq;
+
+public static class MiniJSONSerializer
+{
+	/// <summary>
+	/// Fields of type string, float or int are stored as they are; any other field is turned into a
+	/// JSON string itself, so nested objects end up as quoted JSON text inside the outer object.
+	/// </summary>
+	public static string SerializeObject(object obj) {
+		var json = new Dictionary<string, object>();
+		Type type = obj.GetType();
+		var publicInstanceFields = type.GetFields().Where(f => f.IsPublic);
+		
+		foreach (var f in publicInstanceFields) {													
+			Type jsonObj = f.FieldType;
+			
+			if (jsonObj == typeof(string) ||
+			    jsonObj == typeof(float) ||
+				jsonObj == typeof(int)
+			    ) {										
+				json.Add(ProcessFieldName(f.Name), f.GetValue(obj));				
+			} else {
+				json.Add(ProcessFieldName(f.Name), SerializeObject(f.GetValue(obj)));	
+			}
+		}										
+		
+		return MiniJSONfix.Json.Serialize(json);		
+	}
+	
+	/// <summary>
+	/// Puts an underscore before each capital and lowercases the result, e.g. "bestTime" becomes
+	/// "best_time" and "Score" becomes "_score".
+	/// </summary>
+	private static string ProcessFieldName(string name) {
+		string processedName = string.Empty;
+	
+		foreach (char c in name) {
+			if (char.IsUpper(c)) {
+				processedName += "_";
+			}
+			
+			processedName += c;
+		}
+		
+		return processedName.ToLower();
+	}
+}

@@ -28,7 +28,7 @@ public static class MiniJSONSerializer
 			}
 		}										
 		
-		return MiniJSONfix.Json.Serialize(json);		
+		return MiniJSON.Json.Serialize(json);		
 	}
 	
 	/// <summary>

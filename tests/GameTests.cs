@@ -145,6 +145,7 @@ public class GameTests : IDisposable
 		Assert.DoesNotContain(Blocks().Cast<Block>(), b => b.state);
 		Do("click HowTo");
 		foreach (string fox in Tiles(true).ToList()) Do("click " + fox);
+		Assert.Equal("10", Text("Steps"));
 		Do("click RestartEnd");
 		Assert.Equal("0 / 10", Text("OpenBlocks"));
 		Assert.DoesNotContain(Blocks().Cast<Block>(), b => b.state);
@@ -164,9 +165,12 @@ public class GameTests : IDisposable
 		Do("click Play", "click Sound");
 		Assert.Equal(1f, music.volume);
 		Assert.Equal("True", PlayerPrefs.GetString("music"));
-		AudioClip last		=	music.clip;
-		Do("wait " + last.length);
-		Assert.NotEqual(last, music.clip);
+		for (int track = 0; track < 6; track++)
+		{
+			AudioClip last	=	music.clip;
+			Do("wait " + last.length);
+			Assert.NotEqual(last, music.clip);
+		}
 	}
 
 	[Fact]

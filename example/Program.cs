@@ -76,7 +76,7 @@ public static class Program
 	public static string Screen()
 	{
 		StringBuilder screen			=	new StringBuilder("== " + Application.loadedLevelName + " ==\n");
-		foreach (GameObject o in Engine.objects.ToList())
+		foreach (GameObject o in Engine.objects)
 		{
 			tk2dTextMesh label				=	o.GetComponent<tk2dTextMesh>();
 			tk2dUIToggleButton toggle		=	o.GetComponent<tk2dUIToggleButton>();

@@ -121,6 +121,8 @@ public class GameButtonListener : MonoBehaviour
 		// go in first.
 		saveLoad.UpdateScoreBeforeSave();
 		saveLoad.SaveNewGame();
+		// The pause toggle is let go, so neither it nor Escape can unpause the finished round.
+		btnPause.OnToggle								-=	PauseButton;
 		gameScript.pauseGame							=	true;
 		foreground.from									=	0.5f;
 		foreground.to									=	0f;

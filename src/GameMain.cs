@@ -75,7 +75,7 @@ public class GameMain : MonoBehaviour
 				EndGame();
 			}
 		}
-		else
+		else if(!gameGenerateField.blocks[i,j].value)
 		{
 			_audioSource.PlayOneShot(acClick);
 			int findBlocks											=	FindBlocks(i,j);

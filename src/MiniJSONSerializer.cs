@@ -7,8 +7,9 @@ using System.Linq;
 public static class MiniJSONSerializer
 {
 	/// <summary>
-	/// Fields of type string, float or int are stored as they are; any other field is turned into a
-	/// JSON string itself, so nested objects end up as quoted JSON text inside the outer object.
+	/// Strings, primitives (bool and numbers) and null fields are stored as they are; any other
+	/// field is turned into a JSON string itself, so nested objects end up as quoted JSON text inside
+	/// the outer object.
 	/// </summary>
 	public static string SerializeObject(object obj) {
 		var json = new Dictionary<string, object>();
@@ -19,8 +20,8 @@ public static class MiniJSONSerializer
 			Type jsonObj = f.FieldType;
 			
 			if (jsonObj == typeof(string) ||
-			    jsonObj == typeof(float) ||
-				jsonObj == typeof(int)
+			    jsonObj.IsPrimitive ||
+				f.GetValue(obj) == null
 			    ) {										
 				json.Add(ProcessFieldName(f.Name), f.GetValue(obj));				
 			} else {

@@ -71,9 +71,10 @@ using UnityEngine;
         /// </summary>
         public void SaveAllFielddData()
         {
-            // This runs before the current values are written so the best time and steps are
-            // compared against the finished run.
-            UpdateScoreBeforeSave();
+            // Only a finished run is compared against the best time and steps; an unfinished one
+            // is saved as it stands, to be continued.
+            if (VariableManager.currentScore >= VariableManager.currentCounterBlocksOnField)
+                UpdateScoreBeforeSave();
 
             PlayerPrefs.SetString("continue_game", "true");
             PlayerPrefs.SetInt("current_time", VariableManager.currentTime);

@@ -85,6 +85,8 @@ public class GameTests : IDisposable
 		Assert.Equal("fox", blocks[6, 3]._textMesh.text);
 		Assert.Equal("1 / 10", Text("OpenBlocks"));
 		Assert.Equal("2", Text("Steps"));
+		Do("click 6:3");
+		Assert.Equal("fox", blocks[6, 3]._textMesh.text);
 	}
 
 	[Fact]
@@ -113,6 +115,8 @@ public class GameTests : IDisposable
 		Assert.Equal(10, PlayerPrefs.GetInt("best_steps"));
 		Assert.Equal("false", PlayerPrefs.GetString("continue_game"));
 		string timer		=	Text("Timer");
+		Do("key escape", "key escape", "click " + Tiles(false).First());
+		Assert.Equal(timer, Text("Timer"));
 		Do("click MenuEnd");
 		Assert.Equal(timer.Substring(3) + " / 10", Text("BestScore"));
 	}
@@ -126,6 +130,7 @@ public class GameTests : IDisposable
 		string timer		=	Text("Timer");
 		Do("click Menu");
 		Assert.Equal(timer.Substring(3) + " / 2", Text("CurrentScore"));
+		Assert.Equal("00:00 / 0", Text("BestScore"));
 		Do("click Play");
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Do("click Play");
@@ -236,6 +241,10 @@ public class GameTests : IDisposable
 		public int			bestTime		=	75;
 		public string		Name			=	"fox";
 		public Steps		steps			=	new Steps();
+		public bool			found			=	true;
+		public double		rate			=	1.5;
+		public long			total			=	7;
+		public Steps		last;
 	}
 
 	public class Steps
@@ -246,6 +255,6 @@ public class GameTests : IDisposable
 	[Fact]
 	public void SerializeObjectUnderscoresNamesAndNestsJsonStrings()
 	{
-		Assert.Equal("{\"best_time\":75,\"_name\":\"fox\",\"steps\":\"{\\\"count\\\":3}\"}", MiniJSONSerializer.SerializeObject(new Score()));
+		Assert.Equal("{\"best_time\":75,\"_name\":\"fox\",\"steps\":\"{\\\"count\\\":3}\",\"found\":true,\"rate\":1.5,\"total\":7,\"last\":null}", MiniJSONSerializer.SerializeObject(new Score()));
 	}
 }

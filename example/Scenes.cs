@@ -24,7 +24,7 @@ public static class Scenes
 		Menu menu											=	menuObject.AddComponent<Menu>();
 		menu.saveLoad										=	menuObject.AddComponent<SaveLoad>();
 
-		Transform ui										=	new GameObject("UI").AddComponent<LocaLizationRoot>().transform;
+		Transform ui										=	new GameObject("UI").AddComponent<LocalizationRoot>().transform;
 		GameObject play										=	Button(ui, "Play", "Play", new Vector3(0f, 1f, 0f));
 		menu.playButton										=	play.GetComponent<tk2dUIItem>();
 		menu.playPosition									=	Slide(play, new Vector3(-3f, 1f, 0f), null, null);
@@ -79,7 +79,7 @@ public static class Scenes
 		Child(block.transform, "Label", new Vector3(0f, 0f, 0f)).AddComponent<tk2dTextMesh>();
 		field.cloneBlock									=	block.transform;
 
-		Transform ui										=	new GameObject("UI").AddComponent<LocaLizationRoot>().transform;
+		Transform ui										=	new GameObject("UI").AddComponent<LocalizationRoot>().transform;
 		listener.btnPause									=	Toggle(ui, "Pause", "Pause");
 		listener.btnSound									=	Toggle(ui, "Sound", "Sound");
 		GameObject pauseMenu								=	Child(ui, "PauseMenu", new Vector3(3.5f, -10f, -9f));

@@ -14,7 +14,7 @@ public class Localization : MonoBehaviour
 	string mLanguage;
 
 	/// <summary>
-	/// Setting the language loads its text and relocalizes every label under LocaLizationRoot.
+	/// Setting the language loads its text and relocalizes every label under LocalizationRoot.
 	/// </summary>
 
 	public string currentLanguage
@@ -24,7 +24,7 @@ public class Localization : MonoBehaviour
 		{
 			mLanguage = value;
 			mDictionary = new ByteReader(Resources.Load(value) as TextAsset).ReadDictionary();
-			LocaLizationRoot.Broadcast("OnLocalize", this);
+			LocalizationRoot.Broadcast("OnLocalize", this);
 		}
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The script broadcasts notifications when the language changes, so that localized labels would update.
 /// </summary>
 
-public class LocaLizationRoot : MonoBehaviour
+public class LocalizationRoot : MonoBehaviour
 {
 	/// <summary>
 	/// This is set in Awake. Broadcast called before any root has woken has no transform to use.

@@ -149,7 +149,7 @@ public class GameButtonListener : MonoBehaviour
 	{
 		// The field is saved so Continue can resume. The end-game exits skip this because EndGame
 		// already saved.
-		saveLoad.SaveAllFielddData();
+		saveLoad.SaveAllFieldData();
 		StartCoroutine(LoadLevel("Menu"));
 	}
 	

@@ -161,7 +161,7 @@ public class GameMain : MonoBehaviour
 	/// </summary>
 	private void OnApplicationQuit()
 	{
-		saveLoad.SaveAllFielddData();
+		saveLoad.SaveAllFieldData();
 	}
 	
 }

@@ -69,7 +69,7 @@ using UnityEngine;
         /// <summary>
         ///     Save alldata when we exit game
         /// </summary>
-        public void SaveAllFielddData()
+        public void SaveAllFieldData()
         {
             // Only a finished run is compared against the best time and steps; an unfinished one
             // is saved as it stands, to be continued.
@@ -148,7 +148,7 @@ using UnityEngine;
 
 
         /// <summary>
-        ///     When all field appeared clear,  o to next level
+        ///     When all field appeared clear, go to next level
         /// </summary>
         public void SaveNextLevel()
         {

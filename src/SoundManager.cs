@@ -53,7 +53,7 @@ public class SoundManager : MonoBehaviour {
 	
 	public IEnumerator PlayRandomMusic(){
 		int currentTrack = Random.Range(0, musicSound.Length);
-		int oldTreck = currentTrack;
+		int oldTrack = currentTrack;
 		
 		mainAudioSource.audio.clip = musicSound[currentTrack];
 		mainAudioSource.audio.Play();
@@ -64,10 +64,10 @@ public class SoundManager : MonoBehaviour {
 			
 			// Picks again until the track differs from the last one, so no track plays twice in a
 			// row; with a single clip the loop is skipped and that clip repeats.
-			while(currentTrack == oldTreck && musicSound.Length > 1)
+			while(currentTrack == oldTrack && musicSound.Length > 1)
 				currentTrack = Random.Range(0, musicSound.Length);
 			
-			oldTreck = currentTrack;
+			oldTrack = currentTrack;
 			
 			mainAudioSource.audio.clip = musicSound[currentTrack];
 			mainAudioSource.audio.Play();

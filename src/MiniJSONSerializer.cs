@@ -14,13 +14,13 @@ public static class MiniJSONSerializer
 	public static string SerializeObject(object obj) {
 		var json = new Dictionary<string, object>();
 		Type type = obj.GetType();
-		var publicInstanceFields = type.GetFields().Where(f => f.IsPublic);
+		var publicFields = type.GetFields().Where(f => f.IsPublic);
 		
-		foreach (var f in publicInstanceFields) {													
-			Type jsonObj = f.FieldType;
+		foreach (var f in publicFields) {													
+			Type fieldType = f.FieldType;
 			
-			if (jsonObj == typeof(string) ||
-			    jsonObj.IsPrimitive ||
+			if (fieldType == typeof(string) ||
+			    fieldType.IsPrimitive ||
 				f.GetValue(obj) == null
 			    ) {										
 				json.Add(ProcessFieldName(f.Name), f.GetValue(obj));				

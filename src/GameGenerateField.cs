@@ -57,8 +57,7 @@ public class GameGenerateField : MonoBehaviour
 	/// </summary>
 	public void LoadMainField()
 	{
-		List<object>	data								=	new List<object>();
-		data												=	saveLoad.LoadFieldData("field_data");
+		List<object>	data								=	saveLoad.LoadFieldData("field_data");
 		blocks												=	new Block[width,height];
 		Transform tempClone;
 		string[]	indexBlock;

@@ -59,7 +59,7 @@ public class Menu : MonoBehaviour
 		currentScore.text				=	time.Substring(3,5)+" / "+VariableManager.counterStep;	
 		// This inverts the mapping in OnScrollCounterBloks, and 0.012 nudges the result so it
 		// rounds back. For example, 20 gives 0.497, and 10.3 + 0.497*20 = 20.24 rounds to 20.
-		scrollerDifficulty.Value		=	((float)VariableManager.counterBlocksOnField-10.3f)/20f+0.012f;
+		scrollerDifficulty.Value		=	(VariableManager.counterBlocksOnField-10.3f)/20f+0.012f;
 		
 	}
 	
